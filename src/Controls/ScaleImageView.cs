@@ -1,0 +1,12 @@
+namespace Synolin.Controls
+{
+    /// <summary>
+    /// Has no members beyond an empty constructor.
+    /// </summary>
+    class ScaleImageView
+    {
+        public ScaleImageView()
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Synolin.Maps
+{
+    /// <summary>
+    /// Values follow declaration order from 0, so new members belong at the end to keep existing
+    /// numbers.
+    /// </summary>
+    public enum PinType
+    {
+        Generic,
+        Place,
+        SavedPin,
+        SearchResult
+    }
+}
