@@ -8,7 +8,7 @@ namespace Synolin.Constants
     /// </summary>
     public static class Api
     {
-        public static string BaseAddress => "https://salonhub.example/api/api";
+        public static string BaseAddress { get; set; } = "https://salonhub.example/api/api";
         public static string Invite => string.Format("{0}/Common/SendWelcomeEmail", BaseAddress);
         public static string BusinessTypeList => string.Format("{0}/Common/GetBusinessTypeList", BaseAddress);
         public static string BusinessTypeListByUser => string.Format("{0}/User/GetUserBussinessTypeList", BaseAddress);
@@ -152,5 +152,7 @@ namespace Synolin.Constants
         public static string AppName => "SynoLin";
         public static string Ok => "OK";
         public static string Cancel => "Cancel";
+        public static string Left => "Left";
+        public static string Right => "Right";
     }
 }

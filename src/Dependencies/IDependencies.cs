@@ -1,6 +1,7 @@
 using Synolin.Maps;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Xamarin.Forms.GoogleMaps;
 
 namespace Synolin.Dependencies
 {

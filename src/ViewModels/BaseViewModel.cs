@@ -1,4 +1,3 @@
-using Synolin.Services.UserService;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;

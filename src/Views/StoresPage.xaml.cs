@@ -1,6 +1,4 @@
 using Synolin.Controls;
-using Synolin.Helpers.Events;
-using Synolin.Resources;
 using Synolin.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

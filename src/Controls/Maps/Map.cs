@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using Xamarin.Forms;
+using Xamarin.Forms.GoogleMaps;
 using Synolin.Maps;
 using System;
 using Synolin.Models;
