@@ -183,6 +183,11 @@ namespace Synolin
             // Kept in a static field because the static sign-up flow has no instance navigation
             // service. It must be set before SocialUser is assigned.
             navigationService = NavigationService;
+            PostSuccessFacebookAction = profileJson =>
+            {
+                var facebookUser = Newtonsoft.Json.JsonConvert.DeserializeObject<FacebookUser>(profileJson);
+                SocialUser = new SocialSignupRequest { Id = facebookUser.Id, UserName = facebookUser.Name, UserEmail = facebookUser.Email, ProfilePic = facebookUser.Picture?.Data?.Url, IsFacebook = true };
+            };
             // A saved user skips login and opens the store list; with no saved user the login page
             // opens.
             User = await DBHelper.GetUser();

@@ -22,6 +22,8 @@ namespace Prism.Unity
         protected PrismApplication(IPlatformInitializer initializer = null)
         {
             container.RegisterInstance<IPageDialogService>(new PageDialogService());
+            // Each view model gets its own page's service, handed in when it is made.
+            container.RegisterType<INavigationService, PageNavigationService>();
             initializer?.RegisterTypes(this);
             RegisterTypes(this);
             NavigationService = new PageNavigationService(this, null);

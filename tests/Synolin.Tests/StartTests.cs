@@ -2,6 +2,7 @@ using FormsPlatform;
 using Synolin.Models;
 using Synolin.Views;
 using Xunit;
+using static Synolin.Tests.Driver;
 
 namespace Synolin.Tests
 {
@@ -10,10 +11,11 @@ namespace Synolin.Tests
         [Fact]
         public void J1_NoSavedUserOpensLogin_SavedUserOpensStores()
         {
-            Driver.Launch();
+            using var server = new TestServer();
+            Launch(server);
             Assert.IsType<LoginPage>(Phone.CurrentPage);
 
-            Driver.Launch(saved: new User { UserId = 1, UserName = "Guest", IsGuest = true, FavBizTypes = new System.Collections.Generic.List<BusinessCategory>() });
+            Launch(server, saved: new User { UserId = 0, UserName = "Guest", IsGuest = true, FavBizTypes = new System.Collections.Generic.List<BusinessCategory>() });
             Assert.IsType<StoresPage>(Phone.CurrentPage);
         }
     }
