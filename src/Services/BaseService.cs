@@ -56,9 +56,11 @@ namespace Synolin.Services
             }
         }
 
-        Task<ApiResponse<T>> SendAsync<T>(HttpRequestMessage request, Dictionary<string, string> headers)
+        async Task<ApiResponse<T>> SendAsync<T>(HttpRequestMessage request, Dictionary<string, string> headers)
         {
-            return ReadAsync<ApiResponse<T>>(request, headers);
+            var reply = await ReadAsync<ApiResponse<T>>(request, headers);
+            // Every envelope carries a code; a reply without one is not the server's.
+            return reply?.Code == 0 ? null : reply;
         }
     }
 }

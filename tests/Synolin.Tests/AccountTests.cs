@@ -55,5 +55,127 @@ namespace Synolin.Tests
             Tap("Login");
             WaitForPage<ChangeFTPassPage>();
         }
+
+        [Fact]
+        public void J4_ForgottenPassword()
+        {
+            using var server = new TestServer();
+            Launch(server);
+            Tap("Forgot Password ?");
+            WaitForAlert("Please enter your username");
+
+            Type("Username", "asha@example.com");
+            Tap("Forgot Password ?");
+            WaitForPage<ForgotPassPage>();
+            var otp = server.LastMail("asha@example.com");
+            Type("OTP", otp == "111111" ? "222222" : "111111");
+            Tap("Submit");
+            WaitForAlert("Invalid OTP.");
+            Assert.IsType<ForgotPassPage>(Phone.CurrentPage);
+
+            Type("OTP", otp);
+            Tap("Submit");
+            WaitForPage<ChangePassPage>();
+            Type("New password", "newpass1");
+            Type("Confirm password", "newpass1");
+            Tap("Change Password");
+            WaitForAlert("Password changed successfully.");
+            WaitForPage<LoginPage>();
+
+            Type("Username", "asha@example.com");
+            Type("Password", "newpass1");
+            Tap("Login");
+            WaitForPage<SetupInterestsPage>();
+        }
+
+        [Fact]
+        public void J5_FirstTimePassword_FlagCleared()
+        {
+            using var server = new TestServer();
+            server.Account("ravi@example.com").IsChangePassword = true;
+            Launch(server);
+            Type("Username", "ravi@example.com");
+            Type("Password", "secret2");
+            Tap("Login");
+            WaitForPage<ChangeFTPassPage>();
+            Type("New password", "better22");
+            Type("Confirm password", "better22");
+            Tap("Change Password");
+            WaitForPage<SetupInterestsPage>();
+            Assert.Contains("Password changed successfully.", Phone.Alerts.Last());
+            Assert.False(Await(App.DBHelper.GetUser()).IsChangePassword);
+            Assert.False(server.Account("ravi@example.com").IsChangePassword);
+            Assert.Equal("better22", server.Account("ravi@example.com").Password);
+        }
+
+        [Fact]
+        public void J6_Guest_SkipsToStores_AndLoginDropsGuest()
+        {
+            using var server = new TestServer();
+            var accounts = server.State.Data.Users.Count;
+            Launch(server, platform: "iOS");
+            Tap("Skip");
+            WaitForPage<SetupInterestsPage>();
+            Until(() => On<Xamarin.Forms.ListView>().Single().ItemsSource.Cast<object>().Any(), "interests");
+            Tap("Next");
+            WaitForPage<StoresPage>();
+            Assert.True(Await(App.DBHelper.GetUser()).IsGuest);
+            Assert.Equal(accounts, server.State.Data.Users.Count);
+
+            Phone.CancelNextAlert();
+            Tap("Profile");
+            WaitForAlert("Please login first to view profile");
+            Phone.Pump(100);
+            Assert.IsType<StoresPage>(Phone.CurrentPage);
+
+            Tap("Profile");
+            WaitForPage<LoginPage>();
+            Assert.Null(Await(App.DBHelper.GetUser()));
+        }
+
+        [Fact]
+        public void J7_SocialSignIn()
+        {
+            using var server = new TestServer();
+            var facebook = Plugin.FacebookClient.CrossFacebookClient.Current;
+            var google = Plugin.GoogleClient.CrossGoogleClient.Current;
+            facebook.Id = null;
+            Launch(server);
+            Tap("Login with Facebook");
+            Phone.Pump(200);
+            Assert.IsType<LoginPage>(Phone.CurrentPage);
+            Assert.Empty(Phone.Alerts);
+
+            facebook.Id = "fb-1";
+            facebook.Name = "Nina Fox";
+            facebook.Email = null;
+            Tap("Login with Facebook");
+            WaitForAlert("Unable to login.");
+            WaitForPage<SignupPage>();
+
+            facebook.Email = "nina@example.com";
+            Launch(server);
+            Tap("Login with Facebook");
+            WaitForPage<SetupInterestsPage>();
+            Assert.True(server.Account("nina@example.com").IsFacebook);
+            Assert.Equal("Nina Fox", Await(App.DBHelper.GetUser()).UserName);
+
+            google.Account = new Plugin.GoogleClient.GoogleUser { Id = "g-1", Name = "Asha R", Email = "asha@example.com" };
+            Launch(server);
+            Tap("Login with Google");
+            WaitForPage<SetupInterestsPage>();
+            Assert.True(Await(App.DBHelper.GetUser()).IsGmail);
+            google.Account = null;
+            facebook.Id = null;
+        }
+
+        [Fact]
+        public void J21_ExpiredSession_ShowsMessageThenLogin()
+        {
+            using var server = new TestServer();
+            Launch(server, saved: new Models.User { UserId = 1, AuthKey = "expired", FavBizTypes = new System.Collections.Generic.List<Models.BusinessCategory>() });
+            WaitForPage<LoginPage>();
+            Assert.Contains("Synolin: Your session has expired. Please login again.", Phone.Alerts);
+        }
     }
 }
