@@ -170,10 +170,13 @@ namespace Synolin.ViewModels
                         headers.Add("UDID", CrossDeviceInfo.Current.Id);
                         headers.Add("AuthKey", App.User.AuthKey);
 
-                        // Each Initialize restarts from page 1 at the current position. Existing
-                        // Stores are kept, and BusinessTypes only grows: each call appends the
-                        // favourite types again.
+                        // Each Initialize restarts from page 1 at the current position, with the
+                        // list and the favourite types filled anew, so coming back lists each
+                        // store once.
                         offerListRequest.PageNo = 1;
+                        Stores.Clear();
+                        lastDistance = -1;
+                        offerListRequest.BusinessTypes.Clear();
                         position = await App.LocationHelper.GetCurrentPosition();
                         offerListRequest.Latitude = position.Latitude;
                         offerListRequest.Longitude = position.Longitude;
@@ -462,8 +465,8 @@ namespace Synolin.ViewModels
             // means no registration is attempted here.
             if (Xamarin.Forms.Application.Current.Properties.ContainsKey("isTokenRegistered") && (bool)Xamarin.Forms.Application.Current.Properties["isTokenRegistered"] == false)
                 App.RegisterTokenAsync();
-            // Runs on every arrival at this page, including returning from other pages. Because
-            // Stores is kept, new results are appended to the existing list.
+            // Runs on every arrival at this page, including returning from other pages, and loads
+            // the list anew.
             Initialize();
         }
 

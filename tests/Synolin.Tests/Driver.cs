@@ -46,16 +46,35 @@ namespace Synolin.Tests
     /// </summary>
     public static class Driver
     {
-        public static App Launch(TestServer server = null, User saved = null, string platform = "Android")
+        public static App Launch(TestServer server = null, User saved = null, string platform = "Android", Action device = null)
         {
             Phone.Init(platform);
+            Plugin.Geolocator.CrossGeolocator.Current.DevicePosition = new Plugin.Geolocator.Abstractions.Position(18.5204, 73.8567);
+            Plugin.Connectivity.CrossConnectivity.Current.IsConnected = true;
+            Plugin.Permissions.CrossPermissions.Current.CameraStatus = Plugin.Permissions.Abstractions.PermissionStatus.Granted;
+            Plugin.Permissions.CrossPermissions.Current.RequestAnswer = Plugin.Permissions.Abstractions.PermissionStatus.Granted;
             Api.BaseAddress = (server?.Url ?? "http://127.0.0.1:9") + "/api";
             GoogleApiService.BaseAddress = (server?.Url ?? "http://127.0.0.1:9") + "/youtube/v3";
             App.DBHelper.DatabaseName = Path.Combine(Path.GetTempPath(), $"synolin-test-{Guid.NewGuid():N}.db3");
             if (saved != null)
                 Await(App.DBHelper.SaveUserAsync(saved));
+            device?.Invoke();
             return Phone.Restart(() => new App());
         }
+
+        /// <summary>
+        /// Starts the app for a user saved on the device: the Stores page opens and lists its first page.
+        /// </summary>
+        public static Synolin.Views.StoresPage OpenStores(TestServer server, long userId = 1)
+        {
+            Launch(server, saved: new User { UserId = userId, FavBizTypes = new List<BusinessCategory>() });
+            var page = WaitForPage<Synolin.Views.StoresPage>();
+            Until(() => StoreList().Count > 0, "stores");
+            Phone.Pump(50);
+            return page;
+        }
+
+        public static List<Store> StoreList() => ((System.Collections.IEnumerable)On<ListView>().Single().ItemsSource).Cast<Store>().ToList();
 
         /// <summary>
         /// Runs the main thread until the task ends, and gives its result.
