@@ -47,16 +47,16 @@ namespace Synolin.Controls
             for (int i = 0; i < sources.Count; i++)
             {
                 var image = new CachedImage { Source = sources[i], WidthRequest = 90, HeightRequest = 90, Aspect = Aspect.AspectFill };
-                var tap = new TapGestureRecognizer { CommandParameter = i.ToString() };
-                tap.Tapped += OnImageTapped;
+                var position = i.ToString();
+                var tap = new TapGestureRecognizer();
+                tap.Tapped += (sender, e) => OnImageTapped(position);
                 image.GestureRecognizers.Add(tap);
                 images.Children.Add(image);
             }
         }
 
-        void OnImageTapped(object sender, EventArgs e)
+        void OnImageTapped(string position)
         {
-            var position = (string)((TapGestureRecognizer)sender).CommandParameter;
             if (NavigationService == null)
             {
                 ImageSelected?.Invoke(this, new ImageSelectedEventArgs { SelectedIndex = position });

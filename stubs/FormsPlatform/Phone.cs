@@ -29,7 +29,7 @@ namespace FormsPlatform
         public static Size Screen { get; } = new Size(360, 640);
         public static List<string> Alerts { get; } = new List<string>();
         public static List<Uri> OpenedUris { get; } = new List<Uri>();
-        internal static Dictionary<string, object> SavedProperties { get; set; } = new Dictionary<string, object>();
+        public static Dictionary<string, object> SavedProperties { get; set; } = new Dictionary<string, object>();
 
         /// <summary>Makes this thread the main thread and readies Xamarin.Forms; the phone starts fresh.</summary>
         public static void Init(string runtimePlatform = Device.Android)

@@ -146,6 +146,24 @@ namespace Synolin.Tests
         }
 
         /// <summary>
+        /// Taps the page's close image.
+        /// </summary>
+        public static void Close() => Tap(On<Image>().First(i => (i.Source as FileImageSource)?.File == "ic_close.png"
+            || (i.Source as UriImageSource)?.Uri.ToString().Contains("ic_close.svg") == true));
+
+        /// <summary>
+        /// Taps the card of the named store in the list, and waits for its detail.
+        /// </summary>
+        public static Synolin.ViewModels.StoreDetailPageViewModel OpenStore(string name)
+        {
+            var list = On<ListView>().Single();
+            Tap(On<Label>(Cells(list, false).Single(c => ((Store)c.BindingContext).StoreName == name)).First());
+            var vm = (Synolin.ViewModels.StoreDetailPageViewModel)WaitForPage<Synolin.Views.StoreDetailPage>().BindingContext;
+            Until(() => vm.StoreImages != null, "store detail");
+            return vm;
+        }
+
+        /// <summary>
         /// The cells a list shows, made as the phone makes them when they scroll into view.
         /// </summary>
         public static List<View> Cells(ListView list, bool appearing = true)

@@ -1,0 +1,178 @@
+using System.Linq;
+using FFImageLoading.Forms;
+using FormsPlatform;
+using Plugin.Permissions;
+using Plugin.Permissions.Abstractions;
+using Synolin.Controls;
+using Synolin.Models;
+using Synolin.ViewModels;
+using Synolin.Views;
+using Xamarin.Forms;
+using Xunit;
+using ZXing;
+using ZXing.Net.Mobile.Forms;
+using static Synolin.Tests.Driver;
+
+namespace Synolin.Tests
+{
+    public class StoreDetailTests
+    {
+        static bool Shows(string text) => On<Label>().Any(l => l.Text == text);
+
+        [Fact]
+        public void J10_StoreDetail_ShowsTheServersDetail_AndOpensAddressPhoneAndLink()
+        {
+            using var server = new TestServer();
+            OpenStores(server);
+            OpenStore("Glow Salon");
+            Assert.True(Shows("Glow Salon") && Shows("Open Today 09:00 -  21:00") && Shows("11 MG Road, Pune"));
+            Assert.True(Shows("Salon") && Shows("Cash, Card") && Shows("Parking, Air conditioning"));
+
+            Tap(On<PhoneView>().Single());
+            Tap(On<AddressView>().First());
+            Tap(On<LinkView>().Single());
+            Assert.Equal(new[] { "tel:9820000001", "geo:18.5204,73.8567?q=18.524897,73.8567", "https://www.youtube.com/watch?v=store1" },
+                Phone.OpenedUris.Select(u => u.OriginalString));
+
+            Tap("View Menu");
+            Assert.Single(On<CachedImage>(On<ImageStrip>().First()));
+            var cards = On<ReviewCard>().ToList();
+            Assert.Equal(new[] { "Asha Rao", "Ravi Kumar" }, cards.Select(c => ((Review)c.BindingContext).UserName));
+            Assert.True(cards[0].FindByName<Button>("btnEdit").IsVisible);
+            Assert.False(cards[1].FindByName<Button>("btnEdit").IsVisible);
+        }
+
+        [Fact]
+        public void J11_ImageGallery_OpensAtTheImage_StripMoves_OverlayToggles_Closes()
+        {
+            using var server = new TestServer();
+            OpenStores(server);
+            OpenStore("Glow Salon");
+            Tap("View Images");
+            Tap(On<CachedImage>(On<ImageStrip>().ElementAt(1)).ElementAt(1));
+            var vm = (ImagePreviewGalleryViewModel)WaitForPage<ImagePreviewGallery>().BindingContext;
+            Assert.Equal(1, vm.Position);
+            Assert.Equal(1, On<CarouselView>().Single().Position);
+
+            Tap(On<CachedImage>(On<ImageStrip>().Single()).First());
+            Assert.Equal(0, vm.Position);
+            Tap(On<CarouselView>().Single());
+            Assert.False(vm.IsOverlayVisible);
+            Tap(On<CarouselView>().Single());
+            Assert.True(vm.IsOverlayVisible);
+            Close();
+            WaitForPage<StoreDetailPage>();
+        }
+
+        [Fact]
+        public void J12_RateAndReview_AddThenEditOwnReview()
+        {
+            using var server = new TestServer();
+            OpenStores(server);
+            OpenStore("Fade Barbers");
+            Tap("Add Review");
+            WaitForPage<AddRatingPage>();
+            Tap("4");
+            On<CustomEditor>().Single().Text = "Sharp fade.";
+            Tap("      Post Review      ");
+            WaitForPage<StoreDetailPage>();
+            var review = server.State.Data.Reviews.Single(r => r.StoreId == 4);
+            Assert.Equal((1L, "Asha Rao", 4.0, "Sharp fade."), (review.UserId, review.UserName, review.Rating, review.UserReview));
+
+            Close();
+            WaitForPage<StoresPage>();
+            Until(() => StoreList().Count == 5, "stores again");
+            OpenStore("Fade Barbers");
+            Until(() => On<ReviewCard>().Any(), "reviews");
+            var own = On<ReviewCard>().First();
+            Assert.Equal("Sharp fade.", ((Review)own.BindingContext).UserReview);
+            Tap("Edit", own);
+            WaitForPage<AddRatingPage>();
+            Tap("2");
+            On<CustomEditor>().Single().Text = "Went downhill.";
+            Tap("      Post Review      ");
+            WaitForPage<StoreDetailPage>();
+            Assert.Equal((2.0, "Went downhill."), (review.Rating, review.UserReview));
+            Assert.Single(server.State.Data.Reviews.Where(r => r.StoreId == 4));
+        }
+
+        [Fact]
+        public void J13_RedeemWithQr_PermissionPaths_ValidAndUnknownCode()
+        {
+            using var server = new TestServer();
+            OpenStores(server);
+            OpenStore("Glow Salon");
+            var camera = CrossPermissions.Current;
+            camera.CameraStatus = PermissionStatus.Denied;
+            camera.RequestAnswer = PermissionStatus.Denied;
+            Tap("Redeem using QR");
+            WaitForAlert("Camera access is needed to scan QR code.");
+            Assert.Contains("SynoLin: Please allow permission to access camera for QR code scan.", Phone.Alerts);
+            Assert.Equal(1, camera.AppSettingsOpened);
+            Assert.IsType<StoreDetailPage>(Phone.CurrentPage);
+
+            camera.RequestAnswer = PermissionStatus.Granted;
+            Tap("Redeem using QR");
+            WaitForPage<QRScannerPage>();
+            Assert.True(Shows("Scan QR code at Glow Salon."));
+            Assert.True(On<ZXingScannerView>().Single().Scan(new Result("SYN001", null, null, BarcodeFormat.QR_CODE)));
+            var redeemed = (OfferRedeemedPageViewModel)WaitForPage<OfferRedeemedPage>().BindingContext;
+            Until(() => redeemed.Title != null, "result");
+            Assert.Equal(("Success", "15 % off"), (redeemed.Title, redeemed.Discount));
+
+            Close();
+            WaitForPage<StoreDetailPage>();
+            Tap("Redeem using QR");
+            WaitForPage<QRScannerPage>();
+            On<ZXingScannerView>().Single().Scan(new Result("BOGUS", null, null, BarcodeFormat.QR_CODE));
+            redeemed = (OfferRedeemedPageViewModel)WaitForPage<OfferRedeemedPage>().BindingContext;
+            Until(() => redeemed.Title != null, "result");
+            Assert.Equal("Failed", redeemed.Title);
+            Assert.Equal("Synolin: Invalid voucher code.", LastAlert);
+        }
+
+        [Fact]
+        public void J14_Search_NearTheDevice_MoreOnTheLast_NoneFound()
+        {
+            using var server = new TestServer();
+            OpenStores(server);
+            Tap(On<Image>().First(i => (i.Source as UriImageSource)?.Uri.ToString().Contains("ic_search.svg") == true));
+            var vm = (SearchPageViewModel)WaitForPage<SearchPage>().BindingContext;
+            Until(() => vm.CanSearch, "search enabled");
+            Type("Search", "spa");
+            Entry("Search").SendCompleted();
+            Until(() => vm.Stores.Count == 4, "spa stores");
+            Assert.Equal(new[] { "Lotus Spa", "Serene Day Spa", "Zen Massage", "Aura Wellness" }, vm.Stores.Select(s => s.StoreName));
+
+            Type("Search", "");
+            Entry("Search").SendCompleted();
+            Until(() => vm.Stores.Count == 5, "first page");
+            Cells(On<ListView>().Single());
+            Until(() => vm.Stores.Count == 10, "second page");
+
+            Type("Search", "zzz");
+            Entry("Search").SendCompleted();
+            Until(() => !vm.IsOfferAvailable, "nothing found");
+            Assert.True(On<Label>().Single(l => l.Text == "No stores found").IsVisible);
+        }
+
+        [Fact]
+        public void J20_PushToken_SentOnArrivalAtStores()
+        {
+            using var server = new TestServer();
+            Launch(server);
+            Type("Username", "asha@example.com");
+            Type("Password", "secret1");
+            Tap("Login");
+            WaitForPage<SetupInterestsPage>();
+            Phone.Push("token-42");
+            Until(() => On<ListView>().Single().ItemsSource.Cast<object>().Any(), "interests");
+            Tap("Next");
+            WaitForPage<StoresPage>();
+            Until(() => Application.Current.Properties["isTokenRegistered"] is true, "registered");
+            var registration = server.Account("asha@example.com").Registrations.Single();
+            Assert.Equal(("token-42", Plugin.DeviceInfo.CrossDeviceInfo.Current.Id, "Android"), (registration.RegId, registration.UDID, registration.OS));
+            Assert.Equal(true, Phone.SavedProperties["isTokenRegistered"]);
+        }
+    }
+}
