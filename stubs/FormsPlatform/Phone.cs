@@ -21,7 +21,7 @@ namespace FormsPlatform
 {
     public static class Phone
     {
-        static readonly MainThread mainThread = new MainThread();
+        static MainThread mainThread = new MainThread();
         static readonly HashSet<Page> shown = new HashSet<Page>();
         static bool cancelNextAlert;
 
@@ -40,6 +40,8 @@ namespace FormsPlatform
             SavedProperties.Clear();
             shown.Clear();
             cancelNextAlert = false;
+            // A new phone has a new main thread: work the last one left behind never runs here.
+            mainThread = new MainThread();
             mainThread.Attach();
             Device.PlatformServices = new PlatformServices();
             Device.Info = new PhoneInfo();
