@@ -134,6 +134,27 @@ namespace Synolin.Tests
         }
 
         [Fact]
+        public void GuestPrompts_LoginDropsGuestAndOpensLogin()
+        {
+            using var server = new TestServer();
+            var guest = new Models.User { IsGuest = true, UserName = "Guest", FavBizTypes = new System.Collections.Generic.List<Models.BusinessCategory>() };
+            foreach (var (store, tap, message) in new[] {
+                (null, "Notifications", "Please login first to see notifications"), (null, "Interests", "Please login first to change interests"),
+                ("Glow Salon", "Redeem using QR", "Please login first to reedem offers."), ("Glow Salon", "Add Review", "Please login first to reedem offers.") })
+            {
+                Launch(server, saved: guest);
+                WaitForPage<StoresPage>();
+                Until(() => StoreList().Count == 5, "stores");
+                if (store != null)
+                    OpenStore(store);
+                Tap(tap);
+                WaitForAlert(message);
+                WaitForPage<LoginPage>();
+                Until(() => Await(App.DBHelper.GetUser()) == null, "guest dropped");
+            }
+        }
+
+        [Fact]
         public void J7_SocialSignIn()
         {
             using var server = new TestServer();

@@ -48,7 +48,7 @@ namespace Synolin.Tests
 
             Tap("Logout");
             WaitForPage<LoginPage>();
-            Assert.Null(Await(App.DBHelper.GetUser()));
+            Until(() => Await(App.DBHelper.GetUser()) == null, "stored user removed");
             Phone.Restart(() => new App());
             Assert.IsType<LoginPage>(Phone.CurrentPage);
             Type("Username", "asha@example.com");
