@@ -63,6 +63,18 @@ namespace Synolin.Tests
         }
 
         /// <summary>
+        /// Starts the app and signs in on the Login page; Setup interests opens.
+        /// </summary>
+        public static Synolin.Views.SetupInterestsPage SignIn(TestServer server, string email = "asha@example.com", string password = "secret1")
+        {
+            Launch(server);
+            Type("Username", email);
+            Type("Password", password);
+            Tap("Login");
+            return WaitForPage<Synolin.Views.SetupInterestsPage>();
+        }
+
+        /// <summary>
         /// Starts the app for a user saved on the device: the Stores page opens and lists its first page.
         /// </summary>
         public static Synolin.Views.StoresPage OpenStores(TestServer server, long userId = 1)

@@ -25,11 +25,7 @@ namespace Synolin.Tests
         public void EveryRegisteredPage_OpensWithItsViewModel()
         {
             using var server = new TestServer();
-            Launch(server);
-            Type("Username", "asha@example.com");
-            Type("Password", "secret1");
-            Tap("Login");
-            WaitForPage<SetupInterestsPage>();
+            SignIn(server);
             var navigation = ((ViewModels.BaseViewModel)Phone.CurrentPage.BindingContext).NavigationService;
             foreach (var name in typeof(Constants.Pages).GetProperties().Select(p => (string)p.GetValue(null)))
             {

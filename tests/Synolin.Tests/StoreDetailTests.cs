@@ -160,11 +160,7 @@ namespace Synolin.Tests
         public void J20_PushToken_SentOnArrivalAtStores()
         {
             using var server = new TestServer();
-            Launch(server);
-            Type("Username", "asha@example.com");
-            Type("Password", "secret1");
-            Tap("Login");
-            WaitForPage<SetupInterestsPage>();
+            SignIn(server);
             Phone.Push("token-42");
             Until(() => On<ListView>().Single().ItemsSource.Cast<object>().Any(), "interests");
             Tap("Next");

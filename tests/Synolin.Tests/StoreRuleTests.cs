@@ -19,11 +19,7 @@ namespace Synolin.Tests
         {
             using var server = new TestServer();
             server.State.Data.BusinessTypes.Single(t => t.BusinessTypeId == 4).IsActive = false;
-            Launch(server);
-            Type("Username", "asha@example.com");
-            Type("Password", "secret1");
-            Tap("Login");
-            var vm = (InterestsPageViewModel)WaitForPage<SetupInterestsPage>().BindingContext;
+            var vm = (InterestsPageViewModel)SignIn(server).BindingContext;
             Until(() => vm.BusinessCategories.Count == 2, "rows");
             Assert.Equal(new[] { "Salon", "Gym", "Spa" }, vm.BusinessCategories.SelectMany(r => new[] { r.BusinessCategory1, r.BusinessCategory2 }).Where(c => c != null).Select(c => c.BusinessTypeName));
             Assert.Null(vm.BusinessCategories[1].BusinessCategory2);

@@ -19,11 +19,7 @@ namespace Synolin.Tests
         public void J8_SetupInterests_TogglesAllNone_NextSavesAndOpensStores()
         {
             using var server = new TestServer();
-            Launch(server);
-            Type("Username", "asha@example.com");
-            Type("Password", "secret1");
-            Tap("Login");
-            WaitForPage<SetupInterestsPage>();
+            SignIn(server);
             var list = On<ListView>().Single();
             Until(() => list.ItemsSource.Cast<BusinessCategoryCombo>().Count() == 2, "two rows");
             Assert.Equal("4 selected", Count());
