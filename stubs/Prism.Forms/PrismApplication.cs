@@ -33,7 +33,7 @@ namespace Prism.Unity
         protected INavigationService NavigationService { get; set; }
 
         /// <summary>The top modal page, else the main page.</summary>
-        public Page CurrentPage => MainPage?.Navigation.ModalStack.LastOrDefault() ?? MainPage;
+        internal Page CurrentPage => MainPage?.Navigation.ModalStack.LastOrDefault() ?? MainPage;
 
         protected abstract void RegisterTypes(IContainerRegistry containerRegistry);
 
@@ -50,14 +50,14 @@ namespace Prism.Unity
             viewModels[typeof(TView)] = typeof(TViewModel);
         }
 
-        public Page CreatePage(string name)
+        internal Page CreatePage(string name)
         {
             if (!pages.TryGetValue(name, out var type))
                 throw new ArgumentException($"No page is registered for navigation as '{name}'.");
             return (Page)container.Resolve(type);
         }
 
-        public object CreateViewModel(Page page)
+        internal object CreateViewModel(Page page)
         {
             var viewType = page.GetType();
             if (!viewModels.TryGetValue(viewType, out var viewModelType))
