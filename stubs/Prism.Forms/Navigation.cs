@@ -78,14 +78,10 @@ namespace Prism.Navigation
     {
         readonly Unity.PrismApplication app;
 
-        public PageNavigationService(Unity.PrismApplication app, Page page)
+        public PageNavigationService(Unity.PrismApplication app)
         {
             this.app = app;
-            Page = page;
         }
-
-        /// <summary>The page this service was made for; null for the application's own.</summary>
-        public Page Page { get; }
 
         public Task NavigateAsync(Uri uri, NavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) =>
             NavigateAsync(uri.OriginalString, parameters, useModalNavigation, animated);

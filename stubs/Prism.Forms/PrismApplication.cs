@@ -1,6 +1,6 @@
 // Stand-in for Prism.Unity.Forms' PrismApplication: RegisterTypes, then OnInitialized. Pages are made by
 // the name they were registered under; view models by convention (Views.XPage -> ViewModels.XPageViewModel)
-// or as registered, by Unity, with their page's own INavigationService and the IPageDialogService.
+// or as registered, by Unity, with an INavigationService of their own and the IPageDialogService.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,11 +22,11 @@ namespace Prism.Unity
         protected PrismApplication(IPlatformInitializer initializer = null)
         {
             container.RegisterInstance<IPageDialogService>(new PageDialogService());
-            // Each view model gets its own page's service, handed in when it is made.
+            // Each view model gets a service of its own, handed in when it is made.
             container.RegisterType<INavigationService, PageNavigationService>();
             initializer?.RegisterTypes(this);
             RegisterTypes(this);
-            NavigationService = new PageNavigationService(this, null);
+            NavigationService = new PageNavigationService(this);
             OnInitialized();
         }
 
@@ -66,7 +66,7 @@ namespace Prism.Unity
                 viewModelType = viewType.Assembly.GetType(name)
                     ?? throw new InvalidOperationException($"No view model {name} for {viewType.Name}.");
             }
-            return container.Resolve(viewModelType, new DependencyOverride<INavigationService>(new PageNavigationService(this, page)));
+            return container.Resolve(viewModelType, new DependencyOverride<INavigationService>(new PageNavigationService(this)));
         }
     }
 }
