@@ -24,27 +24,31 @@ namespace Synolin.Converters
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => !(value is bool b && b);
     }
 
-    public class BizListToStrConverter : IValueConverter
+    /// <summary>
+    /// A list as its items' names, joined with commas.
+    /// </summary>
+    public abstract class ListToStrConverter<T> : IValueConverter
     {
+        protected abstract string Name(T item);
+
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-            string.Join(", ", (value as IEnumerable<BusinessCategory> ?? new BusinessCategory[0]).Select(x => x.BusinessTypeName));
+            string.Join(", ", (value as IEnumerable<T> ?? Enumerable.Empty<T>()).Select(Name));
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
 
-    public class PaymentTypeListToStrConverter : IValueConverter
+    public class BizListToStrConverter : ListToStrConverter<BusinessCategory>
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-            string.Join(", ", (value as IEnumerable<PaymentType> ?? new PaymentType[0]).Select(x => x.TypeName));
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+        protected override string Name(BusinessCategory item) => item.BusinessTypeName;
     }
 
-    public class FeatureListToStrConverter : IValueConverter
+    public class PaymentTypeListToStrConverter : ListToStrConverter<PaymentType>
     {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-            string.Join(", ", (value as IEnumerable<Feature> ?? new Feature[0]).Select(x => x.FeatureName));
+        protected override string Name(PaymentType item) => item.TypeName;
+    }
 
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+    public class FeatureListToStrConverter : ListToStrConverter<Feature>
+    {
+        protected override string Name(Feature item) => item.FeatureName;
     }
 }
