@@ -1,3 +1,4 @@
+using System.Globalization;
 using Xamarin.Forms;
 
 namespace Synolin.Constants
@@ -47,14 +48,14 @@ namespace Synolin.Constants
         public static string StoreList => string.Format("{0}/Store/GetStoreList", BaseAddress);
         public static string NearestStore => string.Format("{0}/Store/GetNearestStoreNotification", BaseAddress);
         /// <summary>
-        /// The query is built as UserId, then Lat, then Long. string.Format here uses the current
-        /// culture, so the coordinates take the device's number format.
+        /// The query is built as UserId, then Lat, then Long. The coordinates are written with a
+        /// decimal point, whatever the device's number format.
         /// </summary>
         public static string GeoFenceOffers(Models.StoreListRequest request, long uid)
         {
             string params1 = string.Format("?UserId={0}", uid);
-            params1 += string.Format("&Lat={0}", request.Latitude);
-            params1 += string.Format("&Long={0}", request.Longitude);
+            params1 += string.Format(CultureInfo.InvariantCulture, "&Lat={0}", request.Latitude);
+            params1 += string.Format(CultureInfo.InvariantCulture, "&Long={0}", request.Longitude);
             return string.Format("{0}/Store/GetGeoFenceStores{1}", BaseAddress, params1);
         }
         #endregion

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using Synolin.Dependencies;
 using Xamarin.Forms;
@@ -74,6 +76,7 @@ namespace Synolin.Controls
 
 
         IAppManager appMngr;
+        Task init;
 
         double currentPosLatitude;
         double currentPosLongitude;
@@ -82,11 +85,11 @@ namespace Synolin.Controls
 
         /// <summary>
         /// The start point is read only once, at construction. Later movement of the device is not
-        /// reflected.
+        /// reflected. A tap waits for that read; a failed read is recorded and leaves the start at 0,0.
         /// </summary>
         public AddressView () : base()
         {
-            Init();
+            init = Init();
             appMngr = DependencyService.Get<IAppManager>();
             var tapGestureRecognizer = new TapGestureRecognizer();
             tapGestureRecognizer.Tapped += TapGesture_Tapped;
@@ -95,23 +98,32 @@ namespace Synolin.Controls
 
         async Task Init()
         {
-            var currentPos = await App.LocationHelper.GetCurrentPosition(1);
-            currentPosLatitude = currentPos.Latitude;
-            currentPosLongitude = currentPos.Longitude;
+            try
+            {
+                var currentPos = await App.LocationHelper.GetCurrentPosition(1);
+                currentPosLatitude = currentPos.Latitude;
+                currentPosLongitude = currentPos.Longitude;
+            }
+            catch (Exception ex)
+            {
+                CrashlyticsKit.Crashlytics.Instance.RecordException(ex);
+            }
         }
 
         /// <summary>
         /// Builds a map URI for the running platform from the start and destination coordinates.
-        /// For example, start 10,20 and destination 30,40 on Android give geo:10,20?q=30,40.
+        /// For example, start 10,20 and destination 30,40 on Android give geo:10,20?q=30,40. The
+        /// coordinates are written with a decimal point, whatever the device's number format.
         /// </summary>
-        private void TapGesture_Tapped(object sender, System.EventArgs e)
+        private async void TapGesture_Tapped(object sender, System.EventArgs e)
         {
+            await init;
             string addressStr = "";
             if (Device.RuntimePlatform.Equals("Android"))
             {
                 // In a geo: URI the coordinates after the scheme position the map, and q names the
                 // destination.
-                addressStr = string.Format("geo:{0},{1}?q={2},{3}", 
+                addressStr = string.Format(CultureInfo.InvariantCulture, "geo:{0},{1}?q={2},{3}", 
                                           currentPosLatitude, currentPosLongitude,
                                           destinationPosLatitude, destinationPosLongitude);	
             } else if (Device.RuntimePlatform.Equals("iOS"))
@@ -121,12 +133,12 @@ namespace Synolin.Controls
                 if (appMngr.IsGoogleMapAvailable()) 
                 {
                     // saddr is the start and daddr the destination, in both iOS forms.
-                    addressStr = string.Format("comgooglemaps://?saddr={0},{1}&daddr={2},{3}", 
+                    addressStr = string.Format(CultureInfo.InvariantCulture, "comgooglemaps://?saddr={0},{1}&daddr={2},{3}", 
                                               currentPosLatitude, currentPosLongitude,
                                               destinationPosLatitude, destinationPosLongitude);	
                 } else 
                 {
-                    addressStr = string.Format("http://maps.apple.com/?saddr={0},{1}&daddr={2},{3}", 
+                    addressStr = string.Format(CultureInfo.InvariantCulture, "http://maps.apple.com/?saddr={0},{1}&daddr={2},{3}", 
                                                currentPosLatitude, currentPosLongitude,
                                               destinationPosLatitude, destinationPosLongitude);	
                 }

@@ -40,7 +40,7 @@ namespace Synolin.Controls
                 default(ICommand),
                 BindingMode.OneWay,
                 null,
-                (bo, o, n) => ((GestureFrame)bo).OnCommandChanged());
+                (bo, o, n) => ((GestureFrame)bo).OnCommandChanged((ICommand)o));
 
         public static readonly BindableProperty CommandParameterProperty =
             BindableProperty.Create(
@@ -52,8 +52,10 @@ namespace Synolin.Controls
                 null,
                 propertyChanged: (bindable, oldvalue, newvalue) => ((GestureFrame)bindable).CommandCanExecuteChanged(bindable, EventArgs.Empty));
 
-        void OnCommandChanged()
+        void OnCommandChanged(ICommand oldCommand)
         {
+            if (oldCommand != null)
+                oldCommand.CanExecuteChanged -= CommandCanExecuteChanged;
             if (Command != null)
             {
                 Command.CanExecuteChanged += CommandCanExecuteChanged;
@@ -85,11 +87,11 @@ namespace Synolin.Controls
             {
                 SwipeDown(this, null);
             }
+            // Setting the direction first re-evaluates CanExecute with it, so that result gates
+            // this swipe.
+            CommandParameter = "Down";
             if (CanExecute)
             {
-                // When the direction differs from the previous one, this assignment re-evaluates
-                // CanExecute with it; that result gates the next swipe, not this one.
-                CommandParameter = "Down";
                 Command?.Execute(this is null ? null : CommandParameter);
             }
         }
@@ -100,9 +102,9 @@ namespace Synolin.Controls
             {
                 SwipeTop(this, null);
             }
+            CommandParameter = "Top";
             if (CanExecute)
             {
-                CommandParameter = "Top";
                 Command?.Execute(this is null ? null : CommandParameter);
             }
         }
@@ -113,9 +115,9 @@ namespace Synolin.Controls
             {
                 SwipeLeft(this, null);
             }
+            CommandParameter = "Left";
             if (CanExecute)
             {
-                CommandParameter = "Left";
                 Command?.Execute(this is null ? null : CommandParameter);
             }
         }
@@ -126,9 +128,9 @@ namespace Synolin.Controls
             {
                 SwipeRight(this, null);
             }
+            CommandParameter = "Right";
             if (CanExecute)
             {
-                CommandParameter = "Right";
                 Command?.Execute(this is null ? null : CommandParameter);
             }
         }

@@ -32,12 +32,10 @@ namespace Synolin.Controls {
 		}
 
 		/// <summary>
-		/// Makes the edit button visible when IsMyReview is true.
+		/// Makes the edit button visible only while IsMyReview is true.
 		/// </summary>
 		private void UpdateEditVisibility() {
-			if (IsMyReview) {
-				btnEdit.IsVisible = true;
-			}
+			btnEdit.IsVisible = IsMyReview;
 		}
 
 		public ReviewCard() {

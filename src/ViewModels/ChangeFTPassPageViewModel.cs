@@ -98,6 +98,7 @@ namespace Synolin.ViewModels
             {
                 CanChangePassword = true;
                 CrashlyticsKit.Crashlytics.Instance.RecordException(ex);
+                await DialogService.DisplayAlertAsync(AppConst.AppName, "Something went wrong. Please try again later.", AppConst.Ok);
             }
 
             CanChangePassword = true;

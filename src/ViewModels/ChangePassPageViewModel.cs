@@ -78,6 +78,7 @@ namespace Synolin.ViewModels
             catch(Exception ex)
             {
                 CrashlyticsKit.Crashlytics.Instance.RecordException(ex);
+                await DialogService.DisplayAlertAsync(AppConst.AppName, "Something went wrong. Please try again later.", AppConst.Ok);
             }
         }
 

@@ -87,9 +87,6 @@ namespace Synolin.ViewModels
                         return;
                     }
 
-                    // The button is re-enabled before navigating so it works if the user comes
-                    // back to this page.
-                    CanVerifyOtp = true;
                     if (await response.GetDataAsync(NavigationService, DialogService))
                     {
                         NavigationParameters parameters = new NavigationParameters();
@@ -100,10 +97,14 @@ namespace Synolin.ViewModels
                     }
                 }
             }
-            catch(Exception)
+            catch(Exception ex)
             {
+                CrashlyticsKit.Crashlytics.Instance.RecordException(ex);
+                await DialogService.DisplayAlertAsync(AppConst.AppName, "Something went wrong. Please try again later.", AppConst.Ok);
             }
 
+            // Re-enabled once the attempt has ended, so the button works if the user comes back
+            // to this page.
             CanVerifyOtp = true;
         }
 

@@ -113,13 +113,14 @@ namespace Synolin.ViewModels
 
             var request = new InterestsRequest();
             request.Ids = new List<long>();
+            // The saved types are replaced by this selection.
+            App.User.FavBizTypes.Clear();
 
             foreach (BusinessCategoryCombo item in BusinessCategories)
             {
                 if (item.BusinessCategory1?.IsSelected == true)
                 {
                     request.Ids.Add(item.BusinessCategory1.BusinessTypeId);
-                    // Selections are appended to FavBizTypes, which is not cleared first.
                     App.User.FavBizTypes.Add(item.BusinessCategory1);
                 }
 

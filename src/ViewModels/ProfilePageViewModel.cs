@@ -236,11 +236,11 @@ namespace Synolin.ViewModels
                 // they were.
                 if (User.Gender.Equals("male", StringComparison.OrdinalIgnoreCase))
                 {
-                    IsMale = true;
+                    MaleTapped();
                 }
                 else if (User.Gender.Equals("female", StringComparison.OrdinalIgnoreCase))
                 {
-                    IsFemale = true;
+                    FemaleTapped();
                 }
             }
         }

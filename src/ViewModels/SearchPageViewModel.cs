@@ -99,8 +99,8 @@ namespace Synolin.ViewModels
         private void OnItemAppearing(Store visibleItem)
         {
             // PageNo is 0 until the first search has run, so scrolling before any search loads
-            // nothing.
-            if (offerListRequest.PageNo == 0 || Stores.Count == 0) return;
+            // nothing; nor does scrolling while a page is still loading.
+            if (offerListRequest.PageNo == 0 || Stores.Count == 0 || IsLoading) return;
 
             Store lastItem = Stores.Last();
 
@@ -125,17 +125,16 @@ namespace Synolin.ViewModels
 
         void Search()
         {
-            // Cancelling the token only signals it; InitSearch never reads the token, so an
-            // earlier search can still finish and add its stores.
-            if (_searchCancelTokenSource != null && _searchTask != null &&
-                !_searchTask.IsCompleted)
+            // Cancelling the token drops the reply of an earlier search that is still loading, so
+            // it adds no stores to the new list.
+            if (_searchCancelTokenSource != null)
                 _searchCancelTokenSource.Cancel();
 
             _searchCancelTokenSource = new CancellationTokenSource();
 
-            // The search runs on a thread-pool task, so the Stores reset in InitSearch happens off
-            // the UI thread.
-            _searchTask = new Task(InitSearch);
+            // The task hands the search to the UI thread, so the Stores reset in InitSearch and
+            // the bound state it sets are changed there.
+            _searchTask = new Task(() => Device.BeginInvokeOnMainThread(InitSearch));
 
             _searchTask.Start();
         }
@@ -163,8 +162,10 @@ namespace Synolin.ViewModels
         {
             try
             {
+                var token = _searchCancelTokenSource.Token;
                 IsLoading = true;
                 ApiResponse<Paging<Store>> response = await App.StoreService.GetSearchOffers(request, headers);
+                if (token.IsCancellationRequested) return;
                 IsLoading = false;
 
                 if (response == null)
@@ -183,8 +184,8 @@ namespace Synolin.ViewModels
                     // The server's page number replaces the request's, and the next call sends it
                     // unchanged, so the server decides what the following page is.
                     request.PageNo = stores.PageNo;
-                    // Items are added on the main thread because GetOffers may run from the
-                    // background search task and the collection is bound to the UI.
+                    // Items are added on the main thread because the collection is bound to the
+                    // UI.
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         foreach (Store r in stores.list)
@@ -198,7 +199,9 @@ namespace Synolin.ViewModels
             }
             catch (Exception ex)
             {
+                IsLoading = false;
                 CrashlyticsKit.Crashlytics.Instance.RecordException(ex);
+                await DialogService.DisplayAlertAsync(AppConst.AppName, "Something went wrong. Please try again later.", AppConst.Ok);
             }
         }
         #endregion

@@ -301,6 +301,10 @@ namespace Synolin.ViewModels
                 return user;
             }
             user = await response.GetDataAsync(NavigationService, DialogService);
+            if (user == null)
+            {
+                return user;
+            }
             // The fetched profile does not carry the auth key, so the current one is copied over
             // before saving.
             user.AuthKey = App.User.AuthKey;
@@ -315,16 +319,16 @@ namespace Synolin.ViewModels
 
         void OnItemAppearing(Store visibleItem)
         {
-            // PageNo 0 means no request has set up paging yet, so scrolling must not fetch.
-            if (offerListRequest.PageNo == 0)
+            // PageNo 0 means no request has set up paging yet, so scrolling must not fetch; nor
+            // must it while a page is still loading.
+            if (offerListRequest.PageNo == 0 || IsLoading)
             {
                 return;
             }
             // Last() throws on an empty list, but this only runs when a store is appearing, so
             // Stores holds at least that one.
             var lastItem = Stores.Last();
-            // Reaching the last loaded store triggers the next page. Fast scrolling can fire this
-            // again before Stores grows, so the same page may be requested twice.
+            // Reaching the last loaded store triggers the next page.
             if (visibleItem.Equals(lastItem))
             {
                 GetOffers(offerListRequest);
@@ -679,6 +683,8 @@ namespace Synolin.ViewModels
                 // replaced by the server's detail.
                 Store = parameters["store"] as Store;
                 Store = await GetStoreDetail(new StoreDetailRequest { StoreId = Store.StoreId, UserId = App.User.UserId });
+                // A failed request has already shown its alert and leaves no detail to show.
+                if (Store == null) return;
                 // Assumes the detail has a non-null YoutubeLink and non-null menu and image lists.
                 IsYoutubeVisible = Store.YoutubeLink.Length > 0;
 

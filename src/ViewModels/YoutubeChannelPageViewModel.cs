@@ -63,8 +63,8 @@ namespace Synolin.ViewModels
         private void OnItemAppearing(YoutubeVideo visibleItem)
         {
             // Scrolling before the first page arrives requests nothing, because pageToken is still
-            // null.
-            if (pageToken == null || visibleItem == null) return;
+            // null; nor does scrolling while a page is still loading.
+            if (pageToken == null || visibleItem == null || IsLoading) return;
 
             // Last() throws on an empty list, but that cannot happen here once a token exists,
             // since a page was loaded.
@@ -72,8 +72,8 @@ namespace Synolin.ViewModels
 
             if (visibleItem.Equals(lastItem))
             {
-                // The returned task is not awaited, so fast scrolling can start a second load with
-                // the same token.
+                // The returned task is not awaited; IsLoading keeps a second load with the same
+                // token from starting.
                 GetVideos();
             }
         }

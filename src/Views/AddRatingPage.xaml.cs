@@ -14,8 +14,9 @@ namespace Synolin.Views {
 			{
 				InitializeComponent ();
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				CrashlyticsKit.Crashlytics.Instance.RecordException(ex);
 			}
 		}
 	}

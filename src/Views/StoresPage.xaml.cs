@@ -30,7 +30,7 @@ namespace Synolin.Views
         protected override void OnSizeAllocated(double width, double height)
         {
             base.OnSizeAllocated(width, height);
-            this.initialTranslateX -= width;
+            this.initialTranslateX = -width;
             // Moves the menu off-screen to the left before it is made visible, so it never shows
             // over the page at its full-size layout position.
             sideMenu.TranslationX = initialTranslateX;

@@ -71,6 +71,7 @@ namespace Synolin.Tests
             Tap(On<Label>(Cells(On<ListView>().Single(), false)[0]).Single(l => l.Text == "Gym"));
             Assert.Equal("3 selected", On<Label>().First(l => l.Text?.EndsWith(" selected") == true).Text);
             Tap("Save");
+            Assert.Equal(new long[] { 1, 2, 3 }, App.User.FavBizTypes.Select(t => t.BusinessTypeId));
             var stores = WaitForPage<StoresPage>();
             Assert.Equal(new long[] { 1, 2, 3 }, server.Account("asha@example.com").FavTypeIds);
             Until(() => On<Label>().Any(l => l.Text == "3"), "drawer count");
@@ -96,6 +97,7 @@ namespace Synolin.Tests
             Until(() => vm.Videos.Count == 10, "first page");
             Assert.Equal("Synolin tip #1", vm.Videos[0].Snippet.Title);
             var list = On<ListView>().Single();
+            Cells(list);
             Cells(list);
             Until(() => vm.Videos.Count == 12, "last page");
             Cells(list);

@@ -1,8 +1,11 @@
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using FFImageLoading.Forms;
 using FormsPlatform;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
+using Synolin.Constants;
 using Synolin.Controls;
 using Synolin.Models;
 using Synolin.ViewModels;
@@ -28,11 +31,18 @@ namespace Synolin.Tests
             Assert.True(Shows("Glow Salon") && Shows("Open Today 09:00 -  21:00") && Shows("11 MG Road, Pune"));
             Assert.True(Shows("Salon") && Shows("Cash, Card") && Shows("Parking, Air conditioning"));
 
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             Tap(On<PhoneView>().Single());
             Tap(On<AddressView>().First());
             Tap(On<LinkView>().Single());
-            Assert.Equal(new[] { "tel:9820000001", "geo:18.5204,73.8567?q=18.524897,73.8567", "https://www.youtube.com/watch?v=store1" },
-                Phone.OpenedUris.Select(u => u.OriginalString));
+            Phone.RuntimePlatform = Device.iOS;
+            Tap(On<AddressView>().First());
+            var geoFence = Api.GeoFenceOffers(new StoreListRequest { Latitude = 18.5204, Longitude = 73.8567 }, 1);
+            CultureInfo.CurrentCulture = culture;
+            Assert.Equal(new[] { "tel:9820000001", "geo:18.5204,73.8567?q=18.524897,73.8567", "https://www.youtube.com/watch?v=store1",
+                "http://maps.apple.com/?saddr=18.5204,73.8567&daddr=18.524897,73.8567" }, Phone.OpenedUris.Select(u => u.OriginalString));
+            Assert.EndsWith("/Store/GetGeoFenceStores?UserId=1&Lat=18.5204&Long=73.8567", geoFence);
 
             Tap("View Menu");
             Assert.Single(On<CachedImage>(On<ImageStrip>().First()));
@@ -40,6 +50,16 @@ namespace Synolin.Tests
             Assert.Equal(new[] { "Asha Rao", "Ravi Kumar" }, cards.Select(c => ((Review)c.BindingContext).UserName));
             Assert.True(cards[0].FindByName<Button>("btnEdit").IsVisible);
             Assert.False(cards[1].FindByName<Button>("btnEdit").IsVisible);
+            cards[0].IsMyReview = false;
+            Assert.False(cards[0].FindByName<Button>("btnEdit").IsVisible);
+
+            Close();
+            Until(() => StoreList().Count == 5, "stores again");
+            server.State.Data.Stores.RemoveAll(s => s.StoreName == "Lotus Spa");
+            Tap(On<Label>(Cells(On<ListView>().Single(), false).Single(c => ((Store)c.BindingContext).StoreName == "Lotus Spa")).First());
+            WaitForAlert("Store not found.");
+            Phone.Pump(100);
+            Assert.IsType<StoreDetailPage>(Phone.CurrentPage);
         }
 
         [Fact]
@@ -134,21 +154,32 @@ namespace Synolin.Tests
         [Fact]
         public void J14_Search_NearTheDevice_MoreOnTheLast_NoneFound()
         {
+            var mainThread = Thread.CurrentThread;
             using var server = new TestServer();
             OpenStores(server);
             Tap(On<Image>().First(i => (i.Source as UriImageSource)?.Uri.ToString().Contains("ic_search.svg") == true));
             var vm = (SearchPageViewModel)WaitForPage<SearchPage>().BindingContext;
             Until(() => vm.CanSearch, "search enabled");
+            var offMainThread = false;
+            vm.PropertyChanged += (s, e) => offMainThread |= Thread.CurrentThread != mainThread;
+            Type("Search", "yoga");
+            Entry("Search").SendCompleted();
+            Until(() => vm.IsLoading || vm.Stores.Count > 0, "yoga sent");
             Type("Search", "spa");
             Entry("Search").SendCompleted();
             Until(() => vm.Stores.Count == 4, "spa stores");
+            Phone.Pump(200);
             Assert.Equal(new[] { "Lotus Spa", "Serene Day Spa", "Zen Massage", "Aura Wellness" }, vm.Stores.Select(s => s.StoreName));
 
             Type("Search", "");
             Entry("Search").SendCompleted();
             Until(() => vm.Stores.Count == 5, "first page");
             Cells(On<ListView>().Single());
-            Until(() => vm.Stores.Count == 10, "second page");
+            Cells(On<ListView>().Single());
+            Until(() => vm.Stores.Count >= 10, "second page");
+            Phone.Pump(200);
+            Assert.Equal(vm.Stores.Count, vm.Stores.Select(s => s.StoreId).Distinct().Count());
+            Assert.False(offMainThread);
 
             Type("Search", "zzz");
             Entry("Search").SendCompleted();

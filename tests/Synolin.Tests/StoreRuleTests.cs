@@ -37,6 +37,7 @@ namespace Synolin.Tests
             Phone.Pump(100);
             Assert.Equal(5, StoreList().Count);
             Cells(list);
+            Cells(list);
             Until(() => StoreList().Count == 8, "second page");
             Assert.Equal(new[] { 4.1, 6.3, 8.8 }, StoreList().Skip(5).Select(s => s.Distance));
             Assert.All(StoreList().Skip(5), s => Assert.True(s.IsSeparatorVisible));
@@ -129,6 +130,17 @@ namespace Synolin.Tests
             editor.Text = "";
             ((IElementController)editor).SetValueFromRenderer(focus, false);
             Assert.Equal(("Tip", Color.Gray), (editor.Text, editor.TextColor));
+        }
+
+        [Fact]
+        public void Map_PinsNeedALabel_AReplacedCollectionIsLetGo()
+        {
+            Launch();
+            var first = new System.Collections.ObjectModel.ObservableCollection<Xamarin.Forms.GoogleMaps.Pin>();
+            var map = new Synolin.Controls.Maps.Map { Pins = first };
+            Assert.Throws<System.ArgumentException>(() => first.Add(new Xamarin.Forms.GoogleMaps.Pin()));
+            map.Pins = new System.Collections.ObjectModel.ObservableCollection<Xamarin.Forms.GoogleMaps.Pin>();
+            first.Add(new Xamarin.Forms.GoogleMaps.Pin());
         }
 
         [Fact]

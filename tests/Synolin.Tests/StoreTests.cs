@@ -51,6 +51,8 @@ namespace Synolin.Tests
             Until(() => drawer.TranslationX == 0, "drawer open");
             drawer.OnSwipeLeft();
             Until(() => drawer.TranslationX == -Phone.Screen.Width, "drawer closed");
+            Phone.CurrentPage.Layout(new Rectangle(0, 0, Phone.Screen.Height, Phone.Screen.Width));
+            Assert.Equal(-Phone.Screen.Height, drawer.TranslationX);
 
             var position = CrossGeolocator.Current.DevicePosition;
             Launch(server, saved: new User { UserId = 1 }, device: () => CrossGeolocator.Current.DevicePosition = null);

@@ -73,16 +73,18 @@ namespace Synolin.Controls.Maps {
 		private static void OnPinsChanged(BindableObject bindable, object oldValue, object newValue) {
 			if (oldValue != null) {
 				var observableCollection = (INotifyCollectionChanged)oldValue;
-				observableCollection.CollectionChanged -= (sender, e) => OnCollectionChanged(sender, e, bindable);
+				observableCollection.CollectionChanged -= ((Map)bindable).OnPinsCollectionChanged;
 			}
 
-			// The handler captures the map, so the static OnCollectionChanged knows which map the
-			// collection belongs to.
+			// The handler is the map's own method, so the static OnCollectionChanged knows which map
+			// the collection belongs to, and the same handler comes off the old collection.
 			if (newValue != null) {
 				var observableCollection = (ObservableCollection<Pin>)newValue;
-				observableCollection.CollectionChanged += (sender, e) => OnCollectionChanged(sender, e, bindable);
+				observableCollection.CollectionChanged += ((Map)bindable).OnPinsCollectionChanged;
 			}
 		}
+
+		void OnPinsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => OnCollectionChanged(sender, e, this);
 
 
 		/// <summary>
