@@ -92,7 +92,7 @@ namespace Synolin.Controls
             CommandParameter = "Down";
             if (CanExecute)
             {
-                Command?.Execute(this is null ? null : CommandParameter);
+                Command?.Execute(CommandParameter);
             }
         }
 
@@ -105,7 +105,7 @@ namespace Synolin.Controls
             CommandParameter = "Top";
             if (CanExecute)
             {
-                Command?.Execute(this is null ? null : CommandParameter);
+                Command?.Execute(CommandParameter);
             }
         }
 
@@ -118,7 +118,7 @@ namespace Synolin.Controls
             CommandParameter = "Left";
             if (CanExecute)
             {
-                Command?.Execute(this is null ? null : CommandParameter);
+                Command?.Execute(CommandParameter);
             }
         }
 
@@ -131,7 +131,7 @@ namespace Synolin.Controls
             CommandParameter = "Right";
             if (CanExecute)
             {
-                Command?.Execute(this is null ? null : CommandParameter);
+                Command?.Execute(CommandParameter);
             }
         }
     }
