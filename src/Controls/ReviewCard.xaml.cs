@@ -59,7 +59,7 @@ namespace Synolin.Controls {
 			}
 			NavigationParameters navParams = new NavigationParameters();
 			navParams.Add("review", BindingContext);
-			NavigationService.NavigateAsync($"{Constants.Pages.AddRating}", navParams, true, true);
+			NavigationService.NavigateAsync(Constants.Pages.AddRating, navParams, true, true);
 		}
 	}
 }

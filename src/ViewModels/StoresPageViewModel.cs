@@ -648,7 +648,7 @@ namespace Synolin.ViewModels
             // Set after the review is added to the parameters. This works because the same Review
             // instance is shared, not copied.
             review.StoreId = Store.StoreId;
-            await INavigationServiceExtensions.NavigateAsync(NavigationService, $"{Pages.AddRating}", parameters, useModalNavigation: true, animated: true);
+            await NavigationService.NavigateAsync(Pages.AddRating, parameters, useModalNavigation: true, animated: true);
         }
 
         /// <summary>

@@ -68,12 +68,6 @@ namespace Prism.Navigation
         Task GoBackAsync(NavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true);
     }
 
-    public static class INavigationServiceExtensions
-    {
-        public static Task NavigateAsync(INavigationService navigationService, string name, NavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true) =>
-            navigationService.NavigateAsync(name, parameters, useModalNavigation, animated);
-    }
-
     public class PageNavigationService : INavigationService
     {
         readonly Unity.PrismApplication app;
