@@ -58,11 +58,11 @@ namespace Synolin.Controls
 
             // Order matters: position i stands for score i + 1 and picks style i.
             ButtonList = new List<Button>() {
-                this.FindByName<Button>("a"),
-                this.FindByName<Button>("b"),
-                this.FindByName<Button>("c"),
-                this.FindByName<Button>("d"),
-                this.FindByName<Button>("e")
+                this.FindByName<Button>("btnRating1"),
+                this.FindByName<Button>("btnRating2"),
+                this.FindByName<Button>("btnRating3"),
+                this.FindByName<Button>("btnRating4"),
+                this.FindByName<Button>("btnRating5")
             };
 
             for (int i = 0; i < ButtonList.Count; i++)

@@ -105,7 +105,7 @@ namespace Synolin.Tests
         {
             Launch();
             var bar = new RatingBarView();
-            var buttons = new[] { "a", "b", "c", "d", "e" }.Select(n => bar.FindByName<Button>(n)).ToList();
+            var buttons = new[] { "btnRating1", "btnRating2", "btnRating3", "btnRating4", "btnRating5" }.Select(n => bar.FindByName<Button>(n)).ToList();
             string Styles() => string.Join(",", buttons.Select(b => b.Style == Application.Current.Resources["RatingButton"] ? "-" : "*"));
             bar.Rating = 3;
             Assert.Equal("*,*,*,-,-", Styles());
