@@ -94,18 +94,18 @@ namespace Synolin.ViewModels
                 // keeps the videos already listed.
                 if (Videos.Count == 0) IsVideosAvailable = false;
             }
-            else if (response != null)
+            else
             {
-                YoutubeDetailResponse reviews = await response.GetDataAsync(NavigationService, DialogService);
+                YoutubeDetailResponse videosPage = await response.GetDataAsync(NavigationService, DialogService);
 
-                foreach (YoutubeVideo r in reviews.Items)
+                foreach (YoutubeVideo video in videosPage.Items)
                 {
-                    Videos.Add(r);
+                    Videos.Add(video);
                 }
 
                 // The next page token from the response replaces the current one; a null value
                 // ends the paging.
-                pageToken = reviews.NextPageToken;
+                pageToken = videosPage.NextPageToken;
 
                 IsVideosAvailable = Videos.Count > 0;
             }
