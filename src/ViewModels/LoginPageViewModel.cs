@@ -93,7 +93,6 @@ namespace Synolin.ViewModels
             if (ValidateForm())
             {
                 CanLogin = false;
-                var headers = new Dictionary<string, string>();
                 var response = await App.UserService.Login(LoginModel);
 
                 // Re-enabled before the null check so a failed request never leaves the button

@@ -175,17 +175,15 @@ namespace Synolin.ViewModels
         /// </summary>
         private async Task<User> GetUserProfile()
         {
-            User u = null;
             headers = new Dictionary<string, string>();
 
             ApiResponse<User> response = await App.UserService.GeUserDetails(App.User.UserId, headers);
             if (response == null)
             {
                 await DialogService.DisplayAlertAsync(AppConst.AppName, "Something went wrong. Please try again later.", AppConst.Ok);
-                return u;
+                return null;
             }
-            u = await response.GetDataAsync(NavigationService, DialogService);
-            return u;
+            return await response.GetDataAsync(NavigationService, DialogService);
         }
         public async override void Initialize()
         {

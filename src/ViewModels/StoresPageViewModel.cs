@@ -656,7 +656,6 @@ namespace Synolin.ViewModels
         /// </summary>
         async Task<Store> GetStoreDetail(StoreDetailRequest request)
         {
-            Store store = null;
             headers = new Dictionary<string, string>();
             headers.Add("UDID", CrossDeviceInfo.Current.Id);
             headers.Add("AuthKey", App.User.AuthKey);
@@ -664,10 +663,9 @@ namespace Synolin.ViewModels
             if (response == null)
             {
                 await DialogService.DisplayAlertAsync(AppConst.AppName, "Something went wrong. Please try again later.", AppConst.Ok);
-                return store;
+                return null;
             }
-            store = await response.GetDataAsync(NavigationService, DialogService);
-            return store;
+            return await response.GetDataAsync(NavigationService, DialogService);
         }
 
         public void OnNavigatedFrom(NavigationParameters parameters)
