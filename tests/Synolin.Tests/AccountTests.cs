@@ -9,7 +9,7 @@ namespace Synolin.Tests
     public class AccountTests
     {
         [Fact]
-        public void J2_SignIn()
+        public void SignIn()
         {
             using var server = new TestServer();
             Launch(server);
@@ -28,7 +28,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J3_SignUp_PasswordEmailedSignsIn()
+        public void SignUp_PasswordEmailedSignsIn()
         {
             using var server = new TestServer();
             Launch(server);
@@ -57,7 +57,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J4_ForgottenPassword()
+        public void ForgottenPassword()
         {
             using var server = new TestServer();
             Launch(server);
@@ -89,7 +89,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J5_FirstTimePassword_FlagCleared()
+        public void FirstTimePassword_FlagCleared()
         {
             using var server = new TestServer();
             server.Account("ravi@example.com").IsChangePassword = true;
@@ -109,7 +109,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J6_Guest_SkipsToStores_AndLoginDropsGuest()
+        public void Guest_SkipsToStores_AndLoginDropsGuest()
         {
             using var server = new TestServer();
             var accounts = server.State.Data.Users.Count;
@@ -155,7 +155,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J7_SocialSignIn()
+        public void SocialSignIn()
         {
             using var server = new TestServer();
             var facebook = Plugin.FacebookClient.CrossFacebookClient.Current;
@@ -191,7 +191,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J21_ExpiredSession_ShowsMessageThenLogin()
+        public void ExpiredSession_ShowsMessageThenLogin()
         {
             using var server = new TestServer();
             Launch(server, saved: new Models.User { UserId = 1, AuthKey = "expired", FavBizTypes = new System.Collections.Generic.List<Models.BusinessCategory>() });

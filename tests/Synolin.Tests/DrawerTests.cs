@@ -13,7 +13,7 @@ namespace Synolin.Tests
     public class DrawerTests
     {
         [Fact]
-        public void J15_Profile_SaveChangePasswordLogout()
+        public void Profile_SaveChangePasswordLogout()
         {
             using var server = new TestServer();
             OpenStores(server);
@@ -58,7 +58,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J16_MyInterests_PreselectedAndCounted_SaveGoesBack()
+        public void MyInterests_PreselectedAndCounted_SaveGoesBack()
         {
             using var server = new TestServer();
             OpenStores(server);
@@ -78,7 +78,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J17_Notifications_EmptyState()
+        public void Notifications_EmptyState()
         {
             using var server = new TestServer();
             OpenStores(server);
@@ -88,7 +88,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J18_YoutubeChannel_PagesUntilNoToken_TapOpensVideo()
+        public void YoutubeChannel_PagesUntilNoToken_TapOpensVideo()
         {
             using var server = new TestServer();
             OpenStores(server);
@@ -109,7 +109,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J19_About_ShowsTheText_CloseGoesBack()
+        public void About_ShowsTheText_CloseGoesBack()
         {
             using var server = new TestServer();
             OpenStores(server);

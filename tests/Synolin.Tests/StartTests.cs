@@ -4,14 +4,13 @@ using Synolin.Views;
 using System.Linq;
 using Xunit;
 using static Synolin.Tests.Driver;
-using static Synolin.Tests.Driver;
 
 namespace Synolin.Tests
 {
     public class StartTests
     {
         [Fact]
-        public void J1_NoSavedUserOpensLogin_SavedUserOpensStores()
+        public void NoSavedUserOpensLogin_SavedUserOpensStores()
         {
             using var server = new TestServer();
             Launch(server);

@@ -23,7 +23,7 @@ namespace Synolin.Tests
         static bool Shows(string text) => On<Label>().Any(l => l.Text == text);
 
         [Fact]
-        public void J10_StoreDetail_ShowsTheServersDetail_AndOpensAddressPhoneAndLink()
+        public void StoreDetail_ShowsTheServersDetail_AndOpensAddressPhoneAndLink()
         {
             using var server = new TestServer();
             OpenStores(server);
@@ -63,7 +63,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J11_ImageGallery_OpensAtTheImage_StripMoves_OverlayToggles_Closes()
+        public void ImageGallery_OpensAtTheImage_StripMoves_OverlayToggles_Closes()
         {
             using var server = new TestServer();
             OpenStores(server);
@@ -85,7 +85,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J12_RateAndReview_AddThenEditOwnReview()
+        public void RateAndReview_AddThenEditOwnReview()
         {
             using var server = new TestServer();
             OpenStores(server);
@@ -117,7 +117,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J13_RedeemWithQr_PermissionPaths_ValidAndUnknownCode()
+        public void RedeemWithQr_PermissionPaths_ValidAndUnknownCode()
         {
             using var server = new TestServer();
             OpenStores(server);
@@ -152,7 +152,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J14_Search_NearTheDevice_MoreOnTheLast_NoneFound()
+        public void Search_NearTheDevice_MoreOnTheLast_NoneFound()
         {
             var mainThread = Thread.CurrentThread;
             using var server = new TestServer();
@@ -188,7 +188,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J20_PushToken_SentOnArrivalAtStores()
+        public void PushToken_SentOnArrivalAtStores()
         {
             using var server = new TestServer();
             SignIn(server);

@@ -16,7 +16,7 @@ namespace Synolin.Tests
         static string Count() => On<Label>().First(l => l.Text != null && l.Text.EndsWith(" selected")).Text;
 
         [Fact]
-        public void J8_SetupInterests_TogglesAllNone_NextSavesAndOpensStores()
+        public void SetupInterests_TogglesAllNone_NextSavesAndOpensStores()
         {
             using var server = new TestServer();
             SignIn(server);
@@ -38,7 +38,7 @@ namespace Synolin.Tests
         }
 
         [Fact]
-        public void J9_StoresList_NearestFirst_TryAgainStates_Drawer()
+        public void StoresList_NearestFirst_TryAgainStates_Drawer()
         {
             using var server = new TestServer();
             OpenStores(server);
