@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using Synolin.Constants;
 using Synolin.Models;
 using Synolin.Views;
@@ -121,7 +120,6 @@ namespace Synolin.ViewModels
         }
 
         CancellationTokenSource _searchCancelTokenSource;
-        Task _searchTask;
 
         void Search()
         {
@@ -132,11 +130,9 @@ namespace Synolin.ViewModels
 
             _searchCancelTokenSource = new CancellationTokenSource();
 
-            // The task hands the search to the UI thread, so the Stores reset in InitSearch and
-            // the bound state it sets are changed there.
-            _searchTask = new Task(() => Device.BeginInvokeOnMainThread(InitSearch));
-
-            _searchTask.Start();
+            // The search runs on the UI thread, so the Stores reset in InitSearch and the bound
+            // state it sets are changed there.
+            Device.BeginInvokeOnMainThread(InitSearch);
         }
 
         private void InitSearch()
